@@ -1,4 +1,4 @@
-// 替身：代替P2P服务器1、2与远程设备(电梯控制盒)，它们在此无法获得
+// 替身：代替P2P服务器1、2与远程设备(电梯控制盒)
 namespace MyP2P.Stubs
 {
     using System;
@@ -16,7 +16,7 @@ namespace MyP2P.Stubs
             var devices = new Dictionary<string, IPEndPoint>();
             for (int n = 1; n < args.Length - 1; n++)
             {
-                UdpClient device = new UdpClient(devices[args[n + 1]] = new IPEndPoint(IPAddress.Loopback, port + n));
+                var device = new UdpClient(devices[args[n + 1]] = new IPEndPoint(IPAddress.Loopback, port + n));
                 new Thread(() => Serve(device, (data, from) => data)) { IsBackground = true }.Start();
             }
             Serve(new UdpClient(new IPEndPoint(IPAddress.Loopback, port)), (data, from) =>

@@ -13,7 +13,7 @@ namespace MyP2P.Tests
     {
         static MyP2P_ClassTests()
         {
-            new Thread(() => StubServer.Main(new[] { "19000", "admin:123", "BOX1:0001", "BOX2:0002", "BOX3:0003" })) { IsBackground = true }.Start();
+            new Thread(() => StubServer.Main(new[] { "19000", "admin:123", "BOX1:0001", "BOX2:0002" })) { IsBackground = true }.Start();
             Console.SetOut(Output);
             Thread.Sleep(500);
         }
@@ -40,13 +40,13 @@ namespace MyP2P.Tests
             Assert.Equal(OK, p2p.ConnectRemoteDevice("BOX2", "0002"));
             Assert.Equal(GetDeviceInfoFromServer, p2p.ConnectRemoteDevice("BOX9", "0001"));
             p2p.IPDevicePoint = IPEndPoint.Parse("127.0.0.1:19009");
-            Task<ErrCodeEnum> connect = Task.Run(() => p2p.ConnectRemoteDevice("BOX9", "0009"));
+            var connect = Task.Run(() => p2p.ConnectRemoteDevice("BOX9", "0009"));
             await Task.Delay(500);
             Assert.True(p2p.IsTravering);
             Assert.Equal(NATTraversing, await connect);
             Assert.False(p2p.IsTravering);
-            p2p.IPDevicePoint = IPEndPoint.Parse("127.0.0.1:19003");
-            Assert.Equal(OK, p2p.ConnectRemoteDevice("BOX3", "0003"));
+            p2p.IPDevicePoint = IPEndPoint.Parse("127.0.0.1:19001");
+            Assert.Equal(OK, p2p.ConnectRemoteDevice("BOX1", "0001"));
             for (byte n = 0; n < 3; n++)
             {
                 Assert.Equal(OK, p2p.SendData(n, new[] { n }));
@@ -56,7 +56,7 @@ namespace MyP2P.Tests
             Assert.Equal(TransmitCmd, p2p.SendData(3, new byte[1]));
             Assert.Equal(UDPTimeout, p2p.RecvData(out _));
             p2p.GetConnStatus();
-            Assert.EndsWith("0 127.0.0.1:19001\n1 127.0.0.1:19002\n2 127.0.0.1:19003\n", Output.ToString());
+            Assert.EndsWith("0 127.0.0.1:19001\n1 127.0.0.1:19002\n2 127.0.0.1:19001\n", Output.ToString());
             Assert.True(p2p.IsConnectToBOX);
             p2p.Disconnect();
             Assert.False(p2p.IsConnectToBOX);

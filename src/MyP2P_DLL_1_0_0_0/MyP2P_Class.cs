@@ -16,7 +16,7 @@ namespace MyP2P
     public class MyP2P_Class : MyP2P_Interface
     {
         private UdpClient udp = new UdpClient(0) { Client = { ReceiveTimeout = 1000 } };
-        private List<IPEndPoint> stations = new List<IPEndPoint>();
+        private List<IPEndPoint> stations = new();
         private IPEndPoint remote;
         private string step;
         private NetWorkTypeEnum netType;
@@ -141,13 +141,9 @@ namespace MyP2P
             {
                 return job();
             }
-            catch (SocketException)
-            {
-                return UDPTimeout;
-            }
             catch (ExternalException e)
             {
-                return (ErrCodeEnum)e.ErrorCode;
+                return e is SocketException ? UDPTimeout : (ErrCodeEnum)e.ErrorCode;
             }
         }
     }
