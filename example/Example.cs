@@ -1,4 +1,4 @@
-#:project ../src/MyP2P_DLL_1_0_0_0/MyP2P_DLL.csproj
+#:project ../src/MyP2P/MyP2P_DLL.csproj
 using System.Text;
 using MyP2P;
 
